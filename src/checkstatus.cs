@@ -95,7 +95,7 @@ namespace 质量效应3汉化补丁
             //如果核心文件损坏，强制转换为英文
             for (int i = 0; i < orgfilecount; i++)
             {
-                if (Program.filestatus[Convert.ToString(i)].ToString() == "3" || Program.filestatus[Convert.ToString(i)].ToString() == "4")
+                if (Program.filestatus[Convert.ToString(i)].ToString() == "0")
                 {
                     if (i < 4 && Program.filestatus[Convert.ToString(i)].ToString() != "5")
                     {
