@@ -48,8 +48,8 @@ public class jobs
     }
 
     // Lays out the game (a null content: the file is missing) with the program beside it, runs it,
-    // presses OK on each dialog, and returns the game's files after.
-    static SortedDictionary<string, string> run(Dictionary<string, string> game, out int dialogs)
+    // presses OK on each dialog, and checks the number of dialogs and the game's files after.
+    static void run(Dictionary<string, string> game, int want_dialogs, Dictionary<string, string> want)
     {
         string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         copy(Path.GetFullPath(bin + "/../../../../stubs/game"), dir);
@@ -58,7 +58,7 @@ public class jobs
         copy(bin, dir);
         var start = new ProcessStartInfo("mono", "质量效应3汉化补丁.exe") { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardError = true };
         start.EnvironmentVariables["MONO_IOMAP"] = "all";
-        dialogs = 0;
+        int dialogs = 0;
         using (Process p = Process.Start(start))
         {
             p.BeginErrorReadLine();
@@ -81,11 +81,12 @@ public class jobs
         var after = new SortedDictionary<string, string>();
         foreach (string path in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
         {
-            string name = path.Substring(dir.Length + 1);
-            if (!File.Exists(Path.Combine(bin, name)) && !Directory.Exists(Path.Combine(bin, name.Split('/')[0]))) after[name] = File.ReadAllText(path);
+            string name = path.Substring(dir.Length + 1), top = Path.Combine(bin, name.Split('/')[0]);
+            if (!File.Exists(top) && !Directory.Exists(top)) after[name] = File.ReadAllText(path);
         }
         Directory.Delete(dir, true);
-        return after;
+        Assert.Equal(want_dialogs, dialogs);
+        Assert.Equal(new SortedDictionary<string, string>(want), after);
     }
 
     static void copy(string from, string to)
@@ -95,20 +96,11 @@ public class jobs
         foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories)) File.Copy(f, to + f.Substring(from.Length), true);
     }
 
-    static void check(Dictionary<string, string> want, SortedDictionary<string, string> after)
-    {
-        Assert.Equal(new SortedDictionary<string, string>(want), after);
-    }
-
     [Fact]
     public void clean_games_pass_untouched()
     {
-        int dialogs;
         foreach (string v in new[] { "en", "cn" })
-        {
-            check(game(v), run(game(v), out dialogs));
-            Assert.Equal(0, dialogs);
-        }
+            run(game(v), 0, game(v));
     }
 
     [Fact]
@@ -116,9 +108,7 @@ public class jobs
     {
         var other = game("en");
         other[tlk] = file("other", tlk);
-        int dialogs;
-        check(other, run(other, out dialogs));
-        Assert.Equal(1, dialogs);
+        run(other, 1, other);
     }
 
     [Fact]
@@ -126,9 +116,7 @@ public class jobs
     {
         var damaged = game("en");
         damaged[exe] = "unknown\n";
-        int dialogs;
-        check(game("en"), run(damaged, out dialogs));
-        Assert.Equal(2, dialogs);
+        run(damaged, 2, game("en"));
     }
 
     [Fact]
@@ -137,9 +125,7 @@ public class jobs
         var missing = game("en");
         missing[fonts] = null;
         missing[tlk] = file("cn", tlk);
-        int dialogs;
-        check(game("en"), run(missing, out dialogs));
-        Assert.Equal(2, dialogs);
+        run(missing, 2, game("en"));
     }
 
     [Fact]
@@ -155,9 +141,7 @@ public class jobs
         want[tlk] = file("cn", tlk);
         pack(want, 1, "en", true);
         pack(want, 3, "en", true);
-        int dialogs;
-        check(want, run(half, out dialogs));
-        Assert.Equal(2, dialogs);
+        run(half, 2, want);
     }
 
     [Fact]
@@ -165,9 +149,7 @@ public class jobs
     {
         var want = game("cn");
         for (int n = 1; n <= 3; n++) pack(want, n, "cn", true);
-        int dialogs;
-        check(want, run(game("v1"), out dialogs));
-        Assert.Equal(2, dialogs);
+        run(game("v1"), 2, want);
     }
 
     [Fact]
