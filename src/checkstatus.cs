@@ -282,13 +282,14 @@ namespace 质量效应3汉化补丁
                         pBar1.Maximum = Program.orgfile.Count;
                         updst = true;
                     }
-                    // A failure on one file is swallowed and the loop goes on with the next index.
+                    // A failure ends the process with its error instead of the success message. A DLC from
+                    // index 6 on that is not installed (status "1", no folder to write to) is skipped.
                     try
                     {
                         if (i < 4)
                         {
-                            fun.fileupdate(Application.StartupPath + Program.filepath[Convert.ToString(i)].ToString(), Program.filename[Convert.ToString(i)].ToString(), 1);
-                            fun.fileupdate(Application.StartupPath + Program.filepath[Convert.ToString(i + 1)].ToString(), Program.filename[Convert.ToString(i + 1)].ToString(), 1);
+                            fun.fileupdate(Application.StartupPath + Program.filepath[Convert.ToString(0)].ToString(), Program.filename[Convert.ToString(0)].ToString(), 1);
+                            fun.fileupdate(Application.StartupPath + Program.filepath[Convert.ToString(1)].ToString(), Program.filename[Convert.ToString(1)].ToString(), 1);
                             backgroundWorker1.ReportProgress(i + 1);
                             // Core files are handled together in one pass. With i set to 3, the
                             // loop's i++ continues at 4.
@@ -332,9 +333,13 @@ namespace 质量效应3汉化补丁
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
-
+                        if (i < 6 || Program.filestatus[Convert.ToString(i)].ToString() != "1")
+                        {
+                            MessageBox.Show("升级失败：" + ex.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            Environment.Exit(1);
+                        }
                     }
 
                 }
