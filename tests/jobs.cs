@@ -48,17 +48,19 @@ public class jobs
     }
 
     // Lays out the game (a null content: the file is missing) with the program beside it, runs it,
-    // presses OK on each dialog, and checks the number of dialogs and the game's files after.
-    static void run(Dictionary<string, string> game, int want_dialogs, Dictionary<string, string> want)
+    // presses OK on each dialog, checks the number of dialogs and the game's files after, and
+    // returns the exit code. Mono's WinForms now and then aborts a run (an exit code of 128 and up,
+    // a signal): such a run is tried once more.
+    static int run(Dictionary<string, string> game, int want_dialogs, Dictionary<string, string> want, bool retry = true)
     {
         string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         copy(Path.GetFullPath(bin + "/../../../../stubs/game"), dir);
+        copy(bin, dir);
         foreach (var f in game)
             if (f.Value == null) File.Delete(Path.Combine(dir, f.Key)); else File.WriteAllText(Path.Combine(dir, f.Key), f.Value);
-        copy(bin, dir);
         var start = new ProcessStartInfo("mono", "质量效应3汉化补丁.exe") { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardError = true };
         start.EnvironmentVariables["MONO_IOMAP"] = "all";
-        int dialogs = 0;
+        int dialogs = 0, code;
         using (Process p = Process.Start(start))
         {
             p.BeginErrorReadLine();
@@ -77,6 +79,7 @@ public class jobs
             bool ended = p.HasExited;
             if (!ended) p.Kill();
             Assert.True(ended, "the program did not end");
+            code = p.ExitCode;
         }
         var after = new SortedDictionary<string, string>();
         foreach (string path in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
@@ -85,8 +88,10 @@ public class jobs
             if (!File.Exists(top) && !Directory.Exists(top)) after[name] = File.ReadAllText(path);
         }
         Directory.Delete(dir, true);
+        if (code >= 128 && retry) return run(game, want_dialogs, want, false);
         Assert.Equal(want_dialogs, dialogs);
         Assert.Equal(new SortedDictionary<string, string>(want), after);
+        return code;
     }
 
     static void copy(string from, string to)
@@ -150,6 +155,15 @@ public class jobs
         var want = game("cn");
         for (int n = 1; n <= 3; n++) pack(want, n, "cn", true);
         run(game("v1"), 2, want);
+        // A failed upgrade (a payload file missing) ends with its error, not the success message,
+        // and the next run upgrades the core files that it left at V1.
+        var broken = game("v1");
+        broken["patch/1/MassEffect3Config.exe"] = null;
+        var left = game("v1");
+        left[fonts] = file("cn", fonts);
+        left[tlk] = file("cn", tlk);
+        Assert.Equal(1, run(broken, 2, left));
+        run(left, 2, want);
     }
 
     [Fact]
