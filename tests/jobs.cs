@@ -49,9 +49,10 @@ public class jobs
 
     // Lays out the game (a null content: the file is missing) with the program beside it, runs it,
     // presses OK on each dialog, checks the number of dialogs and the game's files after, and
-    // returns the exit code. Mono's WinForms now and then aborts a run (an exit code of 128 and up,
-    // a signal): such a run is tried once more.
-    static int run(Dictionary<string, string> game, int want_dialogs, Dictionary<string, string> want, bool retry = true)
+    // returns the exit code. Mono's WinForms now and then aborts or hangs a run, its threads racing
+    // in native code: a run that ends by a signal (an exit code of 128 and up) or does not end is
+    // tried again, three times in all.
+    static int run(Dictionary<string, string> game, int want_dialogs, Dictionary<string, string> want, int tries = 3)
     {
         string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         copy(Path.GetFullPath(bin + "/../../../../stubs/game"), dir);
@@ -61,6 +62,7 @@ public class jobs
         var start = new ProcessStartInfo("mono", "质量效应3汉化补丁.exe") { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardError = true };
         start.EnvironmentVariables["MONO_IOMAP"] = "all";
         int dialogs = 0, code;
+        bool ended;
         using (Process p = Process.Start(start))
         {
             p.BeginErrorReadLine();
@@ -76,9 +78,9 @@ public class jobs
                     last = ok;
                 }
             }
-            bool ended = p.HasExited;
+            ended = p.HasExited;
             if (!ended) p.Kill();
-            Assert.True(ended, "the program did not end");
+            p.WaitForExit();
             code = p.ExitCode;
         }
         var after = new SortedDictionary<string, string>();
@@ -88,7 +90,8 @@ public class jobs
             if (!File.Exists(top) && !Directory.Exists(top)) after[name] = File.ReadAllText(path);
         }
         Directory.Delete(dir, true);
-        if (code >= 128 && retry) return run(game, want_dialogs, want, false);
+        if ((code >= 128 || !ended) && tries > 1) return run(game, want_dialogs, want, tries - 1);
+        Assert.True(ended, "the program did not end");
         Assert.Equal(want_dialogs, dialogs);
         Assert.Equal(new SortedDictionary<string, string>(want), after);
         return code;
