@@ -151,7 +151,6 @@ namespace 质量效应3汉化补丁
                 if (Program.filestatus[Convert.ToString(1)].ToString() == "1" || Program.filestatus[Convert.ToString(0)].ToString() == "1")
                 {
                     MessageBox.Show("检测到您的游戏汉化不完全，为避免故障，将自动强制转换为英文，请按确定并继续。", "提示", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                    int tmpcount = Program.badfile.Count;
                     if (label1.InvokeRequired)
                     {
                         this.Invoke(new MethodInvoker(delegate
