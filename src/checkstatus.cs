@@ -217,30 +217,30 @@ namespace 质量效应3汉化补丁
                     {
                         if (Convert.ToInt32(x) == 3)
                         {
-                            fun.fileupdate(Application.StartupPath + Program.filepath[Convert.ToString(x)].ToString(), Program.filename[Convert.ToString(x)].ToString(), 4);
+                            fun.fileupdate(Application.StartupPath + Program.filepath[x].ToString(), Program.filename[x].ToString(), 4);
                         }
                         else
                         {
-                            fun.fileupdate(Application.StartupPath + Program.filepath[Convert.ToString(x)].ToString(), Program.filename[Convert.ToString(x)].ToString(), 2);
+                            fun.fileupdate(Application.StartupPath + Program.filepath[x].ToString(), Program.filename[x].ToString(), 2);
                         }
 
                     }
 
                     else if (Convert.ToInt32(x) >= 6)
                     {
-                        fun.fileupdate(Application.StartupPath + Program.filepath[Convert.ToString(x)].ToString(), Program.filename[Convert.ToString(x)].ToString(), 2);
+                        fun.fileupdate(Application.StartupPath + Program.filepath[x].ToString(), Program.filename[x].ToString(), 2);
                         //当核心文件完整度出现问题时，强制镜像替换英文文件
-                        replacefile.replacefile.replace(Application.StartupPath + Program.filepath[Convert.ToString(x)].ToString(),
-                                Application.StartupPath + Program.filepath[Convert.ToString(x)].ToString() + Program.filename[Convert.ToString(x)].ToString());
-                        fun.fileupdatesh(Application.StartupPath + Program.filepath[Convert.ToString(x)].ToString(), Program.filename["sh"].ToString(), 2, Convert.ToString(x));
-                        replacefile.replacefile.replace(Application.StartupPath + Program.filepath[Convert.ToString(x)].ToString(),
-                                Application.StartupPath + Program.filepath[Convert.ToString(x)].ToString() + Program.filename["sh"].ToString());
+                        replacefile.replacefile.replace(Application.StartupPath + Program.filepath[x].ToString(),
+                                Application.StartupPath + Program.filepath[x].ToString() + Program.filename[x].ToString());
+                        fun.fileupdatesh(Application.StartupPath + Program.filepath[x].ToString(), Program.filename["sh"].ToString(), 2, x);
+                        replacefile.replacefile.replace(Application.StartupPath + Program.filepath[x].ToString(),
+                                Application.StartupPath + Program.filepath[x].ToString() + Program.filename["sh"].ToString());
                     }
                     else
                     {
-                        fun.fileupdate(Application.StartupPath + Program.filepath[Convert.ToString(x)].ToString(), Program.filename[Convert.ToString(x)].ToString(), 2);
-                        replacefile.replacefile.replace(Application.StartupPath + Program.filepath[Convert.ToString(x)].ToString(),
-                                Application.StartupPath + Program.filepath[Convert.ToString(x)].ToString() + Program.filename[Convert.ToString(x)].ToString());
+                        fun.fileupdate(Application.StartupPath + Program.filepath[x].ToString(), Program.filename[x].ToString(), 2);
+                        replacefile.replacefile.replace(Application.StartupPath + Program.filepath[x].ToString(),
+                                Application.StartupPath + Program.filepath[x].ToString() + Program.filename[x].ToString());
                     }
                     backgroundWorker1.ReportProgress(i+1);
                 }
